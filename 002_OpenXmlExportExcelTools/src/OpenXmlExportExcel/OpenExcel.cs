@@ -894,7 +894,7 @@ namespace OpenXmlExportExcel
                                         cType = -3;
                                         // A check-box cell becomes a check-box control. cType -3
                                         // tells the cell writer that a check box sits there.
-                                        xlsx.InsertCheckBox(rowObj.RealRow, rangeO.sRealCol, rangeO.sX, currRowSy, rangeO.ColWidthPt, rowObj.RowHeightPt, rangeO.range.Checked, "", subfont.FontName.Val, subfont.FontSize.ToString(),"");
+                                        xlsx.InsertCheckBox(rowObj.RealRow, rangeO.sRealCol, rangeO.sX, currRowSy, rangeO.ColWidthPt, rowObj.RowHeightPt, rangeO.range.Checked, "", subfont.FontName.Val, subfont.FontSize.Val.ToString(),"");
                                     }
                                     if (mg)
                                     {
@@ -1407,7 +1407,7 @@ namespace OpenXmlExportExcel
             {
                 if (stl.Borders.Count > 0)//看情况 
                 {
-                    var border = GetRangBorders(stl, text);
+                    var border = GetRangBorders(stl, defCell.text);
                     // The border is registered for the whole merged area. The first index returned
                     // becomes the style for the top-left cell.
                     borderstyleArray = xlsx.AddMergeBorderIntoCurrStyleSheet(defCell.sRow, defCell.sRealCol, defCell.eRow, defCell.eRealCol, border);

@@ -16,6 +16,8 @@ using NonVisualPictureProperties = DocumentFormat.OpenXml.Drawing.Spreadsheet.No
 using NonVisualPictureDrawingProperties = DocumentFormat.OpenXml.Drawing.Spreadsheet.NonVisualPictureDrawingProperties;
 using BlipFill = DocumentFormat.OpenXml.Drawing.Spreadsheet.BlipFill;
 using ShapeProperties = DocumentFormat.OpenXml.Drawing.Spreadsheet.ShapeProperties;
+using FromMarker = DocumentFormat.OpenXml.Drawing.Spreadsheet.FromMarker;
+using ToMarker = DocumentFormat.OpenXml.Drawing.Spreadsheet.ToMarker;
 
 namespace OpenXmlExportExcel_Tools
 {
@@ -199,9 +201,9 @@ namespace OpenXmlExportExcel_Tools
                         //结束单元格行偏移值 
                         RowOffset = new RowOffset(eRowNegOffset.ToString()),
                     },
-
-                    //将picture添加到工作表中
-                    Picture = new DocumentFormat.OpenXml.Drawing.Spreadsheet.Picture
+                };
+                //将picture添加到工作表中
+                twoCellAnchor.Append(new DocumentFormat.OpenXml.Drawing.Spreadsheet.Picture
                     {
                         // picture
                         NonVisualPictureProperties = new NonVisualPictureProperties
@@ -257,9 +259,7 @@ namespace OpenXmlExportExcel_Tools
                             }
                         )
                     },
-
-                    ClientData = new ClientData()
-                };
+                    new ClientData());
 
                 // With Absolute, the image keeps its position and size when rows or columns are
                 // resized.

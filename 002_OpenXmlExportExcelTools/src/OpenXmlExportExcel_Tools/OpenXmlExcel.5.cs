@@ -20,7 +20,6 @@ using Picture = DocumentFormat.OpenXml.Drawing.Spreadsheet.Picture;
 using ShapeProperties = DocumentFormat.OpenXml.Drawing.Spreadsheet.ShapeProperties;
 using Point = System.Drawing.Point;
 using OpenXmlExportExcel_Tools;
-using B = DocumentFormat.OpenXml.Drawing.Bold;
 using Border = DocumentFormat.OpenXml.Spreadsheet.Border;
 using Stylesheet = DocumentFormat.OpenXml.Spreadsheet.Stylesheet;
 

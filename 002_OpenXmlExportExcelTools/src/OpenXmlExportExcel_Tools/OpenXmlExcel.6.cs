@@ -1,6 +1,5 @@
 using DocumentFormat.OpenXml.Packaging;
 using DocumentFormat.OpenXml.Spreadsheet;
-using OpenXmlExportExcel_Tools.DataModel;
 using System;
 using System.Linq;
 using DocumentFormat.OpenXml;

@@ -608,7 +608,7 @@ namespace OpenXmlExportExcel_Tools
         /// Returns cell format indexes, one per entry of borderArray, or one index when borderArray
         /// is null. Returns null when there is no stylesheet.
         /// </summary>
-        public IEnumerable<int> AddBorderIntoCurrStyleSheet(CellFormat data, IEnumerable<int> borderArray)
+        public IEnumerable<int> AddBorderIntoCurrStyleSheet(CellFormat data, IEnumerable<int> borderArray = null)
         {
             List<int> newFormatIndex = new List<int>();
             if (shareStylesPart.Stylesheet == null)

@@ -1,12 +1,10 @@
 using System;
 using System.Text.RegularExpressions;
-using ExcelTs.MyFactory;
 using DocumentFormat.OpenXml;
 using DocumentFormat.OpenXml.Packaging;
 using DocumentFormat.OpenXml.Spreadsheet;
 using System.Collections.Generic;
 using System.Linq;
-using ExcelTs;
 
 using System.Windows.Forms;
 

@@ -1,6 +1,12 @@
 namespace UDR {
     using System;
     using System.Runtime.InteropServices;
+    using Worksheet = UDR.IWorksheet;
+    using Range = UDR.IRange;
+    using style = UDR.IStyle;
+    using PageSetup = UDR.IPageSetup;
+    using ChartCollection = UDR.IChartCollection;
+    using ObjCollection = UDR.IObjCollection;
     
     /// <summary>
     /// Sequential layout with Pack=4 keeps the four ints at offsets 0, 4, 8 and 12, a 16-byte

@@ -149,6 +149,14 @@ namespace OpenXmlExportExcel_Tools
             Controls.Add(tip);
             Controls.Add(bar);
         }
+        /// <summary>
+        /// Shows the window over owner. A window that is not one of this program's forms, such as
+        /// the desktop, leaves it unowned: Mono's Form.Show takes only its own forms as owners.
+        /// </summary>
+        public new void Show(IWin32Window owner)
+        {
+            base.Show(Control.FromHandle(owner.Handle));
+        }
         public void SetTip(string text)
         {
             tip.Text = text;

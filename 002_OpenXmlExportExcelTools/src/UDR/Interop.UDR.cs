@@ -14,7 +14,6 @@ namespace UDR {
     /// shifts every offset after it.
     /// </summary>
     [System.Runtime.InteropServices.StructLayoutAttribute(System.Runtime.InteropServices.LayoutKind.Sequential, Pack=4)]
-    [System.Runtime.InteropServices.TypeIdentifierAttribute("416f7faa-46fe-4f75-ae26-e318d1bf0adc", "UDR.tagRECT")]
     public struct tagRECT {
         
         public int left;
@@ -31,7 +30,6 @@ namespace UDR {
     /// component registers it, or casting a COM object to this interface fails at run time.
     /// </summary>
     [System.Runtime.InteropServices.GuidAttribute("06D88837-1419-4866-B6C6-1A24998195B8")]
-    [System.Runtime.InteropServices.TypeIdentifierAttribute()]
     [System.Runtime.InteropServices.ComImportAttribute()]
     public interface IWorksheet {
         
@@ -182,7 +180,6 @@ namespace UDR {
     /// </summary>
     [System.Reflection.DefaultMemberAttribute("DefaultValue")]
     [System.Runtime.InteropServices.GuidAttribute("584B9C01-3C82-4747-AD6B-690BC58BC458")]
-    [System.Runtime.InteropServices.TypeIdentifierAttribute()]
     [System.Runtime.InteropServices.ComImportAttribute()]
     public interface IRange {
         
@@ -369,7 +366,6 @@ namespace UDR {
     /// </summary>
     [System.Runtime.InteropServices.GuidAttribute("29BC081E-9D7F-4DD4-A820-8DD81ECDF6BE")]
     [System.Reflection.DefaultMemberAttribute("SubSheet")]
-    [System.Runtime.InteropServices.TypeIdentifierAttribute()]
     [System.Runtime.InteropServices.ComImportAttribute()]
     public interface ISubSheet {
         
@@ -409,7 +405,6 @@ namespace UDR {
     }
     
     [System.Runtime.InteropServices.GuidAttribute("797CD247-4133-4DAC-9590-0AA96B56E52B")]
-    [System.Runtime.InteropServices.TypeIdentifierAttribute()]
     [System.Runtime.InteropServices.ComImportAttribute()]
     public interface IStyle {
         
@@ -479,7 +474,6 @@ namespace UDR {
     }
     
     [System.Runtime.InteropServices.GuidAttribute("857E9CBF-5DDF-40A6-A712-7B9C0A153E42")]
-    [System.Runtime.InteropServices.TypeIdentifierAttribute()]
     [System.Runtime.InteropServices.ComImportAttribute()]
     public interface IWorksheetCollection {
         
@@ -531,7 +525,6 @@ namespace stdole {
     /// </summary>
     [System.Runtime.InteropServices.GuidAttribute("7BF80981-BF32-101A-8BBB-00AA00300CAB")]
     [System.Reflection.DefaultMemberAttribute("Handle")]
-    [System.Runtime.InteropServices.TypeIdentifierAttribute()]
     [System.Runtime.InteropServices.ComImportAttribute()]
     [System.Runtime.InteropServices.InterfaceTypeAttribute(System.Runtime.InteropServices.ComInterfaceType.InterfaceIsIDispatch)]
     public interface IPictureDisp {

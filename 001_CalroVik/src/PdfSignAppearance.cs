@@ -1,5 +1,3 @@
-using iText.Kernel.Pdf.Extgstate;
-using iText.Layout.Splitting;
 using iText.Signatures;
 using Newtonsoft.Json.Linq;
 using System.Collections.Generic;

@@ -29,9 +29,11 @@ public class SignTests : IDisposable
     string PathOf(string name) => Path.Combine(dir, name);
 
     /// <summary>A two-page A4 PDF, with blank signature fields on page 1.</summary>
-    string MakePdf(params string[] blankFields)
+    string MakePdf(params string[] blankFields) => MakePdfIn(dir, blankFields);
+
+    internal static string MakePdfIn(string dir, params string[] blankFields)
     {
-        string path = PathOf("src" + blankFields.Length + ".pdf");
+        string path = Path.Combine(dir, "src" + blankFields.Length + ".pdf");
         using (var fs = new FileStream(path, FileMode.Create))
         {
             var doc = new Document(PageSize.A4);
@@ -56,7 +58,7 @@ public class SignTests : IDisposable
 
     static object Rect(int page, string tag = null) => new { page, rect = new[] { 300f, 80f, 200f, 60f }, tag };
 
-    static string Command(object files, object defaultSignPos = null, object appearance = null, string pwd = "secret", string parentCert = null) =>
+    internal static string Command(object files, object defaultSignPos = null, object appearance = null, string pwd = "secret", string parentCert = null) =>
         JsonConvert.SerializeObject(new
         {
             cmd = "sign",
@@ -69,7 +71,7 @@ public class SignTests : IDisposable
             }
         });
 
-    static string Link(string json) => "fennovan-sign://" + Convert.ToBase64String(Encoding.UTF8.GetBytes(json));
+    internal static string Link(string json) => "fennovan-sign://" + Convert.ToBase64String(Encoding.UTF8.GetBytes(json));
 
     CmdExecResult Run(string command) => PdfSignCmd.parse(command).exec(msg => log.Add(msg.ToString()));
 
@@ -150,7 +152,7 @@ public class SignTests : IDisposable
     }
 
     [Fact]
-    public void Start_reports_a_bad_link_or_an_unknown_command_as_a_failure()
+    public void Start_reports_a_bad_link_an_unknown_command_or_no_port_as_a_failure()
     {
         var bad = Start("fennovan-sign://not*base64");
         Assert.Equal(1, bad.code);
@@ -158,6 +160,9 @@ public class SignTests : IDisposable
         var unknown = Start("{\"cmd\":\"nope\"}");
         Assert.Equal(1, unknown.code);
         Assert.Equal("未知命令：nope", unknown.result.message);
+        var noPort = Start("{\"cmd\":\"start-http\"}");
+        Assert.Equal(1, noPort.code);
+        Assert.False(noPort.result.success);
     }
 
     [Fact]

@@ -111,18 +111,18 @@ public class ExportTests : IDisposable
     [Fact]
     public void Columns_rows_and_sub_sheets_are_laid_out_on_one_grid()
     {
-        // Sub-sheet edges 98, 150, 242 come first; the main sheet's 100 and 240 fall within 3 px of
+        // Sub-sheet edges 102, 150, 242 come first; the main sheet's 100 and 240 fall within 3 px of
         // them and are dropped, its 180 is not.
         using (var doc = Export(@"{ sheets: [ { Name: 'S', rowHeights: [20, 20, 20, 0], colWidths: [100, 80, 60],
             cells: [ { row: 1, col: 1, text: 'a1' }, { row: 1, col: 2, text: 'b1' }, { row: 1, col: 3, text: 'd1' },
                      { row: 3, col: 1, text: 'main3' }, { row: 4, col: 1, text: 'gone' } ],
-            subSheets: [ { range: { row: 2, col: 1, cols: 3 }, sheet: { rowHeights: [25, 30], colWidths: [98, 52, 92],
+            subSheets: [ { range: { row: 2, col: 1, cols: 3 }, sheet: { rowHeights: [25, 30], colWidths: [102, 48, 92],
                 cells: [ { row: 1, col: 1, text: 'sub1' }, { row: 1, col: 2, text: 'x' }, { row: 1, col: 3, text: 'y' },
                          { row: 2, col: 1, text: 'sub2' } ] } } ] } ] }"))
         {
             var ws = Sheet(doc);
             var widths = ws.Descendants<X.Column>().Select(c => c.Width.Value).ToArray();
-            Assert.Equal(new[] { 12.25, 6.5, 3.75, 7.75 }, widths);
+            Assert.Equal(new[] { 12.75, 6, 3.75, 7.75 }, widths);
             var merges = ws.Descendants<X.MergeCell>().Select(m => m.Reference.Value).ToArray();
             Assert.Contains("B1:C1", merges);
             Assert.Contains("C2:D2", merges);

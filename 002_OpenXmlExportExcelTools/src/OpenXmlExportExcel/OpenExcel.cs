@@ -546,8 +546,9 @@ namespace OpenXmlExportExcel
                     break;
                 }
             }
-            // A start left of the first boundary always belongs to column 1.
-            if (sXpt < colsX.First().eX)
+            // A start left of the first boundary, beyond the tolerance, belongs to column 1; one
+            // within it has matched that boundary above and begins column 2.
+            if (sXpt < colsX.First().eX - nDeltaPt)
                 scl = 1;
             if (sXpt > colsX.Last().eX)
                 scl = colsX.Count;

@@ -23,7 +23,7 @@ namespace CalroVik
                 {
                     Serve(cmd.intParam.Value);
                 }
-                result = cmd.exec(msg => Console.Error.WriteLine(msg));
+                result = cmd.exec(Log);
             }
             catch (Exception ex)
             {
@@ -31,6 +31,11 @@ namespace CalroVik
             }
             Console.WriteLine(JsonConvert.SerializeObject(result));
             return result.success ? 0 : 1;
+        }
+
+        static void Log(object msg)
+        {
+            Console.Error.WriteLine(msg);
         }
 
         /// <summary>
@@ -50,7 +55,7 @@ namespace CalroVik
                 try
                 {
                     string body = new StreamReader(context.Request.InputStream, Encoding.UTF8).ReadToEnd();
-                    result = PdfSignCmd.parse(body).exec(msg => Console.Error.WriteLine(msg));
+                    result = PdfSignCmd.parse(body).exec(Log);
                 }
                 catch (Exception ex)
                 {

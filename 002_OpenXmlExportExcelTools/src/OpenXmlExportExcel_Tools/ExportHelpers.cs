@@ -25,15 +25,9 @@ namespace OpenXmlExportExcel_Tools
         {
             get { return graphics.DpiY; }
         }
-        /// <summary>Physical screen pixels per logical pixel.</summary>
-        public static float ScaleX
-        {
-            get { return Screen.PrimaryScreen.Bounds.Width / (float)SystemInformation.PrimaryMonitorSize.Width; }
-        }
-        public static float ScaleY
-        {
-            get { return Screen.PrimaryScreen.Bounds.Height / (float)SystemInformation.PrimaryMonitorSize.Height; }
-        }
+        /// <summary>Physical screen pixels per logical pixel, read once from the screen.</summary>
+        public static readonly float ScaleX = Screen.PrimaryScreen.Bounds.Width / (float)SystemInformation.PrimaryMonitorSize.Width;
+        public static readonly float ScaleY = Screen.PrimaryScreen.Bounds.Height / (float)SystemInformation.PrimaryMonitorSize.Height;
     }
 
     public static class YtLabelXY

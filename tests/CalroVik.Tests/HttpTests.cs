@@ -10,6 +10,10 @@ using iTextSharp.text.pdf;
 using Newtonsoft.Json;
 using Xunit;
 
+// Both classes first touch iTextSharp's large static tables (PageSize) from their own threads;
+// Mono now and then fails that concurrent type initialization ("Method has zero rva").
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 public class HttpTests : IDisposable
 {
     readonly string dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"));

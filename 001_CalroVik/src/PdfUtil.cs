@@ -9,12 +9,14 @@ using iText.Kernel.Pdf.Canvas;
 using iText.Signatures;
 using Org.BouncyCastle.Crypto;
 using Org.BouncyCastle.Pkcs;
+using Org.BouncyCastle.Security;
 using Org.BouncyCastle.X509;
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
+using Certificates = System.Security.Cryptography.X509Certificates;
 
 namespace CalroVik
 {
@@ -31,7 +33,7 @@ namespace CalroVik
 
         public List<PdfSignFileResult> sign_pdf(PdfSignRequest request, List<X509Certificate> chain)
         {
-            ICipherParameters key = LoadCert(request.certInfo, chain);
+            ICipherParameters key = request.autoSelectCert ? LoadStoreCert(request.certInfo.issuerFilter, chain) : LoadCert(request.certInfo, chain);
             List<PdfSignFileResult> results = new List<PdfSignFileResult>();
             foreach (PdfSignFile file in request.files ?? new List<PdfSignFile>())
             {
@@ -79,6 +81,26 @@ namespace CalroVik
         }
 
         /// <summary>
+        /// Takes the first certificate with a private key in the current user's personal store
+        /// whose issuer contains issuerFilter (when given).
+        /// </summary>
+        private ICipherParameters LoadStoreCert(string issuerFilter, List<X509Certificate> chain)
+        {
+            Certificates.X509Store store = new Certificates.X509Store(Certificates.StoreName.My, Certificates.StoreLocation.CurrentUser);
+            store.Open(Certificates.OpenFlags.ReadOnly);
+            Certificates.X509Certificate2 cert = store.Certificates.Cast<Certificates.X509Certificate2>()
+                .FirstOrDefault(c => c.HasPrivateKey && (string.IsNullOrEmpty(issuerFilter) || c.Issuer.Contains(issuerFilter)));
+            store.Close();
+            if (cert == null)
+            {
+                throw new Exception("没有找到可用的本地证书");
+            }
+            chain.Add(DotNetUtilities.FromX509Certificate(cert));
+            fnLog?.Invoke("证书：" + chain[0].SubjectDN);
+            return DotNetUtilities.GetKeyPair(cert.PrivateKey).Private;
+        }
+
+        /// <summary>
         /// Signs the file's blank signature fields (with autoSignUdr; only signTag's when given)
         /// and then one new field per rect, and writes the result to saveUrl.
         /// </summary>
@@ -121,7 +143,8 @@ namespace CalroVik
                 place(signer);
                 SetAppearance(signer, request.signAppearance ?? new PdfSignAppearance());
                 IExternalSignature pks = new PrivateKeySignature(key, request.certInfo.hashAlgorithm);
-                signer.SignDetached(new BouncyCastleDigest(), pks, chain, null, null, null, 0, PdfSigner.CryptoStandard.CMS);
+                ITSAClient tsa = string.IsNullOrEmpty(request.tsaUrl) ? null : new TSAClientBouncyCastle(request.tsaUrl, request.tsaUser, request.tsaPwd);
+                signer.SignDetached(new BouncyCastleDigest(), pks, chain, null, null, tsa, 0, PdfSigner.CryptoStandard.CMS);
                 return output.ToArray();
             }
         }

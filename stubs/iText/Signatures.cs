@@ -67,6 +67,14 @@ namespace iText.Signatures
     {
     }
 
+    /// <summary>Asks the TSA at url for RFC 3161 tokens, with basic credentials when a user is given.</summary>
+    public class TSAClientBouncyCastle : Lgpl.pdf.TsaClientBouncyCastle, ITSAClient
+    {
+        public TSAClientBouncyCastle(string url, string username, string password) : base(url, username, password)
+        {
+        }
+    }
+
     public class SignatureUtil
     {
         readonly Lgpl.pdf.AcroFields fields;

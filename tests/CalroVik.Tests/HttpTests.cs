@@ -28,7 +28,7 @@ public class HttpTests : IDisposable
         Directory.Delete(dir, true);
     }
 
-    static int FreePort()
+    internal static int FreePort()
     {
         var probe = new TcpListener(IPAddress.Loopback, 0);
         probe.Start();

@@ -8,6 +8,10 @@ using CalroVik;
 using iTextSharp.text;
 using iTextSharp.text.pdf;
 using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
+using Org.BouncyCastle.Pkcs;
+using Org.BouncyCastle.Security;
+using TsaStub;
 using Xunit;
 
 public class SignTests : IDisposable
@@ -135,7 +139,7 @@ public class SignTests : IDisposable
     }
 
     /// <summary>Runs the program's start as its user does; returns its exit code and its result.</summary>
-    static (int code, CmdExecResult result) Start(string argument)
+    static (int code, CmdExecResult result) Start(string argument, string home = null)
     {
         var info = new ProcessStartInfo("mono", "\"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "CalroVik.exe") + "\" \"" + argument.Replace("\"", "\\\"") + "\"")
         {
@@ -143,6 +147,10 @@ public class SignTests : IDisposable
             RedirectStandardOutput = true,
             StandardOutputEncoding = Encoding.UTF8
         };
+        if (home != null)
+        {
+            info.EnvironmentVariables["HOME"] = home;
+        }
         using (var process = Process.Start(info))
         {
             string output = process.StandardOutput.ReadToEnd();
@@ -309,5 +317,81 @@ public class SignTests : IDisposable
         Assert.Contains("0 0 1 rg", content);
         Assert.Contains("1 0 0.21 1 62 ", content);
         Assert.Contains("/img", content);
+    }
+
+    /// <summary>Signs a new PDF into saveUrl with a timestamp from the TSA at url, as user "stamper".</summary>
+    CmdExecResult SignWithTsa(string url, string pwd, string saveUrl)
+    {
+        var command = JObject.Parse(Command(new[] { new { oriUrl = MakePdf(), saveUrl } }, new { signRects = new[] { Rect(1) } }));
+        command["signRequest"]["tsaUrl"] = url;
+        command["signRequest"]["tsaUser"] = "stamper";
+        command["signRequest"]["tsaPwd"] = pwd;
+        return Run(Link(command.ToString()));
+    }
+
+    [Fact]
+    public void TsaUrl_adds_a_timestamp_token_whose_imprint_matches()
+    {
+        int port = HttpTests.FreePort();
+        using (new Tsa(port, "stamper", "pass"))
+        {
+            Assert.True(SignWithTsa("http://localhost:" + port + "/", "pass", PathOf("ts.pdf")).success);
+        }
+        var pkcs7 = new PdfReader(PathOf("ts.pdf")).AcroFields.VerifySignature("Signature1");
+        Assert.True(pkcs7.Verify());
+        Assert.NotNull(pkcs7.TimeStampToken);
+        Assert.True(pkcs7.VerifyTimestampImprint());
+    }
+
+    [Fact]
+    public void A_wrong_tsa_password_fails_the_file_with_its_message()
+    {
+        int port = HttpTests.FreePort();
+        using (new Tsa(port, "stamper", "pass"))
+        {
+            var result = SignWithTsa("http://localhost:" + port + "/", "wrong", PathOf("ts.pdf"));
+            Assert.False(result.success);
+            Assert.Contains("401", result.details.Single().message);
+        }
+        Assert.False(File.Exists(PathOf("ts.pdf")));
+    }
+
+    [Fact]
+    public void AutoSelectCert_signs_with_the_store_certificate_that_issuerFilter_finds()
+    {
+        // Mono keeps a store certificate's private key only when certmgr imports it, and certmgr
+        // reads only DER-encoded PKCS#12 with the older ciphers, as BouncyCastle writes it.
+        string home = PathOf("home");
+        var pfx = new Pkcs12StoreBuilder().SetUseDerEncoding(true).Build();
+        using (var s = File.OpenRead(Path.Combine(data, "signer.pfx")))
+        {
+            pfx.Load(s, "secret".ToCharArray());
+        }
+        using (var s = File.Create(PathOf("der.pfx")))
+        {
+            pfx.Save(s, "secret".ToCharArray(), new SecureRandom());
+        }
+        foreach (string action in new[] { "-importKey", "-add" })
+        {
+            var info = new ProcessStartInfo("certmgr", action + " -c -p secret My \"" + PathOf("der.pfx") + "\"") { UseShellExecute = false, RedirectStandardOutput = true };
+            info.EnvironmentVariables["HOME"] = home;
+            using (var process = Process.Start(info))
+            {
+                process.StandardOutput.ReadToEnd();
+                process.WaitForExit();
+            }
+        }
+        var command = JObject.Parse(Command(new[] { new { oriUrl = MakePdf(), saveUrl = PathOf("out.pdf") } }, new { signRects = new[] { Rect(1) } }));
+        command["signRequest"]["autoSelectCert"] = true;
+        command["signRequest"]["certInfo"] = new JObject { ["issuerFilter"] = "Test CA" };
+        var found = Start(command.ToString(Formatting.None), home);
+        Assert.Equal(0, found.code);
+        Assert.Contains("Test Signer", found.result.subject);
+        Assert.True(Signatures(PathOf("out.pdf")).Single().valid);
+
+        command["signRequest"]["certInfo"]["issuerFilter"] = "Other CA";
+        var none = Start(command.ToString(Formatting.None), home);
+        Assert.Equal(1, none.code);
+        Assert.Equal("出现异常：没有找到可用的本地证书", none.result.message);
     }
 }

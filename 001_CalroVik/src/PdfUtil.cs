@@ -34,6 +34,7 @@ namespace CalroVik
         public List<PdfSignFileResult> sign_pdf(PdfSignRequest request, List<X509Certificate> chain)
         {
             ICipherParameters key = request.autoSelectCert ? LoadStoreCert(request.certInfo.issuerFilter, chain) : LoadCert(request.certInfo, chain);
+            fnLog?.Invoke("证书：" + chain[0].SubjectDN);
             List<PdfSignFileResult> results = new List<PdfSignFileResult>();
             foreach (PdfSignFile file in request.files ?? new List<PdfSignFile>())
             {
@@ -76,7 +77,6 @@ namespace CalroVik
             {
                 chain.Add(new X509CertificateParser().ReadCertificate(ReadData(certInfo.parentCert)));
             }
-            fnLog?.Invoke("证书：" + chain[0].SubjectDN);
             return store.GetKey(alias).Key;
         }
 
@@ -96,7 +96,6 @@ namespace CalroVik
                 throw new Exception("没有找到可用的本地证书");
             }
             chain.Add(DotNetUtilities.FromX509Certificate(cert));
-            fnLog?.Invoke("证书：" + chain[0].SubjectDN);
             return DotNetUtilities.GetKeyPair(cert.PrivateKey).Private;
         }
 

@@ -81,7 +81,7 @@ namespace TsaStub
                 MemoryStream body = new MemoryStream();
                 context.Request.InputStream.CopyTo(body);
                 TimeStampRequest request = new TimeStampRequest(body.ToArray());
-                byte[] answer = responses.Generate(request, BigInteger.ValueOf(Interlocked.Increment(ref serial)), DateTime.UtcNow).GetEncoded();
+                byte[] answer = responses.Generate(request, BigInteger.ValueOf(++serial), DateTime.UtcNow).GetEncoded();
                 context.Response.ContentType = "application/timestamp-reply";
                 context.Response.OutputStream.Write(answer, 0, answer.Length);
                 context.Response.Close();

@@ -141,6 +141,24 @@ public class ExportTests : IDisposable
     }
 
     [Fact]
+    public void Ordinary_rows_keep_their_place_when_a_later_sub_sheet_starts_at_their_Excel_row()
+    {
+        // The first sub-sheet turns main row 1 into Excel rows 1-3, so main rows 2 and 3 start a run at
+        // Excel row 4, the main row where the second sub-sheet starts.
+        using (var doc = Export(@"{ sheets: [ { Name: 'S', rowHeights: [20, 20, 20, 20], colWidths: [80],
+            cells: [ { row: 2, col: 1, text: 'main2' }, { row: 3, col: 1, text: 'main3' } ],
+            subSheets: [ { range: { row: 1, col: 1 }, sheet: { rowHeights: [20, 20, 20], colWidths: [80] } },
+                         { range: { row: 4, col: 1 }, sheet: { rowHeights: [20], colWidths: [80],
+                             cells: [ { row: 1, col: 1, text: 'sub' } ] } } ] } ] }"))
+        {
+            var ws = Sheet(doc);
+            Assert.Equal("main2", Text(doc, ws, "A4"));
+            Assert.Equal("main3", Text(doc, ws, "A5"));
+            Assert.Equal("sub", Text(doc, ws, "A6"));
+        }
+    }
+
+    [Fact]
     public void Merged_ranges_keep_their_outer_borders_only()
     {
         using (var doc = Export(@"{ sheets: [ { Name: 'S', rowHeights: [20, 20, 20], colWidths: [50, 50],
@@ -223,14 +241,14 @@ public class ExportTests : IDisposable
         using (var doc = Export(@"{ sheets: [ { Name: 'S', rowHeights: [20, 20, 20], colWidths: [80, 80],
             cells: [ { row: 1, col: 1, type: 'clCheckBox', Checked: true },
                      { row: 2, col: 1, type: 'clCheckBox', CanPrint: false } ],
-            buttons: [ { Caption: 'Agree', left: 130, top: 60, Width: 60, Height: 16 },
+            buttons: [ { Caption: 'Agree & sign', left: 130, top: 60, Width: 60, Height: 16 },
                        { Caption: 'Draft', EnablePrint: false, left: 40, top: 60, Width: 60, Height: 16 } ] } ] }"))
         {
             var vml = doc.WorkbookPart.WorksheetParts.Single().VmlDrawingParts.Single();
             string text = new StreamReader(vml.GetStream()).ReadToEnd();
             Assert.Equal(2, text.Split(new[] { "ObjectType=\"Checkbox\"" }, StringSplitOptions.None).Length - 1);
             Assert.Equal(1, text.Split(new[] { "<x:Checked>1</x:Checked>" }, StringSplitOptions.None).Length - 1);
-            Assert.Contains("Agree", text);
+            Assert.Contains("Agree &amp; sign", text);
             Assert.DoesNotContain("Draft", text);
         }
     }

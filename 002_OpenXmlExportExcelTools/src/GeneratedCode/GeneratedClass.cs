@@ -14,7 +14,7 @@ namespace GeneratedCode
         private void GenerateSharedStringTablePart1Content(DocumentFormat.OpenXml.Packaging.SharedStringTablePart sharedStringTablePart1)
         {
 
-            var sharedStringTable = new DocumentFormat.OpenXml.Spreadsheet.SharedStringTable() { Count = (UInt32Value)1U, UniqueCount = (UInt32Value)1U };
+            var sharedStringTable = new DocumentFormat.OpenXml.Spreadsheet.SharedStringTable() { Count = (UInt32Value)60U, UniqueCount = (UInt32Value)60U };
             // Binds the "x" prefix to the SpreadsheetML main namespace so the serialized elements
             // are written as x:si, x:t and so on. This affects only the prefix in the XML, not the
             // meaning of the elements.

@@ -86,7 +86,7 @@ namespace OpenXmlExportExcel
                 {
                     while (s.Width > width)
                     {
-                        ft = new Font(LocalName, ft.Size - 0.5f);
+                        using (var last = ft) ft = new Font(LocalName, last.Size - 0.5f);
                         s = YtLabelXY.GetStringSize(PrimaryScreen.GetGraphics, sbigText, ft);
                     }
                     // Height is the line height times the line count, plus an integer gap of
@@ -95,7 +95,7 @@ namespace OpenXmlExportExcel
                     float movey = s.Height * nLineNum + (int)(ft.Size/ 10.0 * 3.5f) * (nLineNum - 1);
                     while (movey > height)
                     {
-                        ft = new Font(LocalName, ft.Size - 0.5f);
+                        using (var last = ft) ft = new Font(LocalName, last.Size - 0.5f);
                         s = YtLabelXY.GetStringSize(PrimaryScreen.GetGraphics, sbigText, ft);
                         movey = s.Height * nLineNum + (int)(ft.Size / 10.0 * 3.5f) * (nLineNum - 1);
                     }
@@ -113,7 +113,7 @@ namespace OpenXmlExportExcel
                 {
                     while (s.Width > width)
                     {
-                        ft = new Font(LocalName, ft.Size - 0.5f);
+                        using (var last = ft) ft = new Font(LocalName, last.Size - 0.5f);
                         s = YtLabelXY.GetStringSize(PrimaryScreen.GetGraphics,text, ft);
                     }
                     retsize = ft.Size;
@@ -124,6 +124,7 @@ namespace OpenXmlExportExcel
                 }
             }
 
+            ft.Dispose();
             // A result more than 3 points away from the requested size is treated as a bad
             // measurement, and the original size is kept.
             if (Math.Abs(retsize - fontsize) > 3) //差异大于3 则容错处理
@@ -378,7 +379,9 @@ namespace OpenXmlExportExcel
                     // increment then moves to the first row after it.
                     r +=  sp.mainERow - sp.mainSRow;                    
                     sp.RealSRow = currRow;                   
-                    var rp = RowParam.Where(a => a.subArea == sp.mainSRow.ToString()).OrderBy(a => a.Row);
+                    // Only rows still unnumbered (RealRow -1) are this sub-sheet's: a run of
+                    // ordinary rows opened at the Excel row equal to mainSRow has the same key.
+                    var rp = RowParam.Where(a => a.RealRow == -1 && a.subArea == sp.mainSRow.ToString()).OrderBy(a => a.Row).ToList();
                     for (int c = 0; c < rp.Count(); c++)
                     {
                         rp.ElementAt(c).RealRow = currRow;
@@ -696,7 +699,7 @@ namespace OpenXmlExportExcel
         /// <summary>
         /// Exports printable check-box buttons (type 2, more than 2 px high) as Excel check boxes.
         /// The scroll position is reset to 0,0 first, so button coordinates are measured from the
-        /// sheet origin.
+        /// sheet origin, and restored afterwards.
         /// </summary>
         private int ExportSheetObjects(IWorksheet sheet, Tuple<List<RowParam>, List<ColParam>> AllRowColParam)
         {
@@ -734,6 +737,7 @@ namespace OpenXmlExportExcel
                         }
                     }
                 }
+                sheet.CellCoord.SetScrollPos(scrollx, scrolly, 0);
             }
 
             return imagenum;
@@ -776,6 +780,7 @@ namespace OpenXmlExportExcel
                         // the same combined name overwrite each other's file.
                         string pfile = Path.GetFullPath(Path.GetTempPath()) + sheet.Name + subchart.Name + ".Gif";
                         image.Save(pfile, ImageFormat.Gif);
+                        image.Dispose();
                         var s = CalCurrStartRowCol(AllRowColParam.Item1, AllRowColParam.Item2, subchart.left - sheet.get_ColWidth(0), subchart.top - sheet[0]);
                         var e = CalCurrEndRowCol(AllRowColParam.Item1, AllRowColParam.Item2, subchart.left - sheet.get_ColWidth(0) + subchart.Width, subchart.top - sheet[0] + subchart.Height);
                         xlsx.InsertImageToAbsCell(subchart.left - sheet.get_ColWidth(0),
@@ -949,8 +954,13 @@ namespace OpenXmlExportExcel
             }
             catch (Exception message)
             {
-                // On failure, whatever was written so far is saved before the error is shown.
+                // On failure, whatever was written so far is saved, and a workbook opened here is
+                // closed, before the error is shown.
                 xlsx.Save();
+                if (bCreate)
+                {
+                    xlsx.Close(false);
+                }
                 MessageBox.Show(string.Format("导出【{0}】出错！", excelsheetName));
                 MessageBox.Show(message.Message + message.StackTrace);
                 return -1;
@@ -1087,6 +1097,8 @@ namespace OpenXmlExportExcel
             }
             catch (Exception e)
             {
+                tmsg.Close();
+                xlsx.Close(false);
                 MessageBox.Show(e.Message + e.StackTrace);
                 return -1;
             }
@@ -1135,9 +1147,9 @@ namespace OpenXmlExportExcel
             string ltype = "";
            
             string pfile = Path.GetFullPath(Path.GetTempPath());
-            // Only the part after the last '/' is used as the file name, so a picture name
+            // Only the part after the last '/' or '\' is used as the file name, so a picture name
             // containing a folder path still becomes a file directly in the temp folder.
-            int pfileid = pic.Name.LastIndexOf("/");
+            int pfileid = pic.Name.LastIndexOfAny(new[] { '/', '\\' });
             if (pfileid != -1)
             {
                 pfile = pfile + pic.Name.Substring(pfileid + 1);
@@ -1177,6 +1189,7 @@ namespace OpenXmlExportExcel
                 pfile = pfile + ".gif";
                 image.Save(pfile, ImageFormat.Gif);
             }
+            image.Dispose();
 
             var pp=new  exportImageParam();
             pp.startX = sX;
@@ -1201,9 +1214,10 @@ namespace OpenXmlExportExcel
                 return;
             }
             Image image = IPictureConverter.IPictureToImage(pic.Picture);
-            string pfile = Path.GetFullPath(Path.GetTempPath()) + pic.Name;
+            string pfile = Path.GetFullPath(Path.GetTempPath()) + Path.GetFileName(pic.Name);
 
             image.Save(pfile);
+            image.Dispose();
 
             xlsx.InsertImageForCell(row, col, pfile);
                    

@@ -272,11 +272,11 @@ namespace OpenXmlExportExcel_Tools
                 string s = string.Format("<v:shape id=\"{0}\" style='position:absolute;\r\n ", name);
                 CurrCheckDataList[relationshipId].Add(s);
 
-                s = string.Format("margin -left:{0}pt;margin-top:{1}pt;width:{2}pt;height:{3}pt;z-index:2;\r\n ", x, y, w, h);
+                s = string.Format("margin-left:{0}pt;margin-top:{1}pt;width:{2}pt;height:{3}pt;z-index:2;\r\n ", x, y, w, h);
                 CurrCheckDataList[relationshipId].Add(s);
 
 
-                s = "mso -wrap-style:tight' filled=\"f\" fillcolor=\"window [65]\" stroked=\"f\"\r\n" +
+                s = "mso-wrap-style:tight' filled=\"f\" fillcolor=\"window [65]\" stroked=\"f\"\r\n" +
                     "  strokecolor=\"windowText [64]\" o:insetmode=\"auto\">\r\n" +
                     "  <v:path shadowok=\"t\" strokeok=\"t\" fillok=\"t\"/>\r\n" +
                     "  <o:lock v:ext=\"edit\" rotation=\"t\"/>\r\n" +
@@ -284,8 +284,8 @@ namespace OpenXmlExportExcel_Tools
 
                 CurrCheckDataList[relationshipId].Add(s);
 
-                // The caption and font values are inserted as given, with no XML escaping.
-                s = string.Format("<div style='text-align:left'><font face=\"{0}\" size=\"{1}\" color=\"auto\">{2}</font></div>\r\n ", fontname, fontsize, text);
+                // The caption is XML-escaped; the font values are inserted as given.
+                s = string.Format("<div style='text-align:left'><font face=\"{0}\" size=\"{1}\" color=\"auto\">{2}</font></div>\r\n ", fontname, fontsize, System.Security.SecurityElement.Escape(text));
                 CurrCheckDataList[relationshipId].Add(s);
 
 

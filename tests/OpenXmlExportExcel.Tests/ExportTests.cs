@@ -159,6 +159,61 @@ public class ExportTests : IDisposable
     }
 
     [Fact]
+    public void Open_edits_an_existing_workbook()
+    {
+        var xlsx = new OpenXmlExcel();
+        xlsx.Open(file, true);
+        xlsx.Close(); // drops the empty column list
+        xlsx = new OpenXmlExcel();
+        xlsx.Open(file);
+        xlsx.GetCurrSheetColumn(2).Width = 20;
+        xlsx.Close();
+        using (var doc = SpreadsheetDocument.Open(file, false))
+        {
+            var ws = Sheet(doc);
+            Assert.Equal(20, ws.Descendants<X.Column>().Single().Width.Value);
+            var names = ws.ChildElements.Select(e => e.LocalName).ToList();
+            Assert.True(names.IndexOf("cols") < names.IndexOf("sheetData"));
+        }
+    }
+
+    [Fact]
+    public void Style_ids_are_those_that_cells_refer_to()
+    {
+        var xlsx = new OpenXmlExcel();
+        xlsx.Open(file, true);
+        Assert.Equal(164, xlsx.AddStyleIntoCurrStyleSheet(new X.NumberingFormat { NumberFormatId = 164U, FormatCode = "0.000" }));
+        Assert.Equal(165, xlsx.AddStyleIntoCurrStyleSheet(new X.NumberingFormat { NumberFormatId = 165U, FormatCode = "0.0" }));
+        // Fills 0 and 1 are reserved.
+        Assert.Equal(2, xlsx.AddFill(X.PatternValues.Solid, true, 0xFF));
+        int border = xlsx.AddBorder(0, X.BorderStyleValues.Thin);
+        Assert.Equal(2, xlsx.AddBorderIntoCurrStyleSheet(new X.CellFormat(), new[] { 0, border }).Count());
+        xlsx.Close();
+    }
+
+    [Fact]
+    public void An_image_joins_the_drawing_that_a_chart_already_gave_the_sheet()
+    {
+        string png = Path.Combine(dir, "p.png");
+        using (var bmp = new System.Drawing.Bitmap(8, 8))
+            bmp.Save(png, System.Drawing.Imaging.ImageFormat.Png);
+        var xlsx = new OpenXmlExcel();
+        xlsx.Open(file, true);
+        var chartDrawing = xlsx.CurrWorksheetPart.AddNewPart<DrawingsPart>();
+        chartDrawing.WorksheetDrawing = new DocumentFormat.OpenXml.Drawing.Spreadsheet.WorksheetDrawing();
+        xlsx.CurrWorksheetPart.Worksheet.Append(new X.Drawing { Id = xlsx.CurrWorksheetPart.GetIdOfPart(chartDrawing) });
+        xlsx.InsertImageToSpaceCell(0, 0, 1, 1, 2, 2, png);
+        xlsx.Close();
+        using (var doc = SpreadsheetDocument.Open(file, false))
+        {
+            var part = doc.WorkbookPart.WorksheetParts.Single();
+            var drawing = part.Worksheet.Elements<X.Drawing>().Single();
+            Assert.Same(part.DrawingsPart, part.GetPartById(drawing.Id));
+            Assert.Single(part.DrawingsPart.ImageParts);
+        }
+    }
+
+    [Fact]
     public void Merged_ranges_keep_their_outer_borders_only()
     {
         using (var doc = Export(@"{ sheets: [ { Name: 'S', rowHeights: [20, 20, 20], colWidths: [50, 50],

@@ -29,25 +29,21 @@ namespace OpenXmlExportExcel_Tools
             {
                 if (stylesheetPart.NumberingFormats == null)
                 {
-                    // A freshly created collection holds only this element, so its id is 0.
+                    // Cells refer to a number format by its own NumberFormatId (164 and up for
+                    // custom ones), not by its position, so that id is returned.
                     stylesheetPart.NumberingFormats = new NumberingFormats();
                     stylesheetPart.NumberingFormats.Append(data);
-                    return 0;
+                    return (int)(data as NumberingFormat).NumberFormatId.Value;
                 }
                 else
                 {
-                    // ElementIndexOf is an extension not shown here; the returned position is used
-                    // directly as the style id, so ids stay valid only while no element is
-                    // inserted before an existing one.
+                    // An equal format already present has the same NumberFormatId as data.
                     var id = stylesheetPart.NumberingFormats.Elements<T>().ElementIndexOf(data);
                     if (-1 == id)
                     {
                         stylesheetPart.NumberingFormats.Append(data);
-                        // The new element is last, so its id is count minus one. For example, with
-                        // three fonts already present the appended font gets id 3.
-                        id = stylesheetPart.NumberingFormats.Elements<T>().Count() - 1;
                     }
-                    return id;
+                    return (int)(data as NumberingFormat).NumberFormatId.Value;
                 }
             }
             else if (data is Font)
@@ -267,9 +263,13 @@ namespace OpenXmlExportExcel_Tools
             if (null == pageSet)
             {
                 pageSet = new PageSetup();
-                // Append places the element last, which can break schema element order if elements
-                // that must follow PageSetup already exist.
-                currWorksheet.Append(pageSet);
+                // The schema puts PageSetup right after PageMargins, before any header, footer or
+                // drawing.
+                var margins = currWorksheet.GetFirstChild<PageMargins>();
+                if (margins != null)
+                    currWorksheet.InsertAfter(pageSet, margins);
+                else
+                    currWorksheet.Append(pageSet);
             }
             return pageSet;
         }
@@ -356,7 +356,8 @@ namespace OpenXmlExportExcel_Tools
                 this.shareStylesPart.Stylesheet.Fonts.Append(f);
             }
 
-            // Only a single fill with pattern "none" is added here.
+            // Fill 0 has pattern "none" and fill 1 "gray125": spreadsheet applications reserve
+            // these two, so the first custom fill must come third.
             if (this.shareStylesPart.Stylesheet.Fills == null)
             {
                 this.shareStylesPart.Stylesheet.Fills = new Fills();
@@ -368,6 +369,7 @@ namespace OpenXmlExportExcel_Tools
                 f.Append(pf);
 
                 this.shareStylesPart.Stylesheet.Fills.Append(f);
+                this.shareStylesPart.Stylesheet.Fills.Append(new Fill(new PatternFill() { PatternType = PatternValues.Gray125 }));
             }
 
             if (this.shareStylesPart.Stylesheet.Borders == null)
@@ -493,9 +495,8 @@ namespace OpenXmlExportExcel_Tools
             var columns = new Columns();
             var sheetData = new SheetData();
             var mergeCells = new MergeCells();
-            // Refers to font id 1, while InitStylesSheet creates only font 0, so a second font has
-            // to be added before the file is saved.
-            var phoneticProperties = new PhoneticProperties() { FontId = 1U, Type = PhoneticValues.NoConversion };
+            // Refers to font 0, the one font that InitStylesSheet always creates.
+            var phoneticProperties = new PhoneticProperties() { FontId = 0U, Type = PhoneticValues.NoConversion };
             PrintOptions printOptions1 = new PrintOptions(){HorizontalCentered = true};
             PageMargins pMargn = new PageMargins(){Left = 0.7, Right = 0.7, Top = 0.75, Bottom = 0.75, Header = 0.3, Footer = 0.3};
             // PaperSize 9 is the SpreadsheetML code for A4 paper. The orientation is set to
@@ -568,20 +569,18 @@ namespace OpenXmlExportExcel_Tools
                 }
                 else
                 {
-                    FileStream fsstream = null;
-                    fsstream = new FileStream(path, FileMode.Open);
-                    // The document is opened for editing from a stream that is closed a few lines
-                    // later, so later reads or saves of the package depend on that stream still
-                    // being usable.
-                    this.spreadSheet = SpreadsheetDocument.Open(fsstream, true);
+                    // The package holds the file until Close, which saves and releases it.
+                    this.spreadSheet = SpreadsheetDocument.Open(path, true);
                     this.shareStringPart = this.spreadSheet.WorkbookPart.GetPartsOfType<SharedStringTablePart>().FirstOrDefault();
-                    // Either part may be null for a workbook without shared strings or styles. The
-                    // style methods then dereference shareStylesPart without a check.
+                    // A workbook without shared strings or styles gets the parts that a new one
+                    // has, because the cell and style methods use them without a check.
+                    if (this.shareStringPart == null)
+                        InitShareStringTablePart(this.spreadSheet.WorkbookPart);
                     this.shareStylesPart = this.spreadSheet.WorkbookPart.GetPartsOfType<WorkbookStylesPart>().FirstOrDefault();
+                    if (this.shareStylesPart == null)
+                        InitStylesPart(this.spreadSheet.WorkbookPart);
                     //默认只给第一个工作薄为当前工作薄
                     this.CurrWorksheetPart = this.spreadSheet.WorkbookPart.WorksheetParts.FirstOrDefault();
-                    fsstream.Close();
-                    //因为当前进程不关闭文件流，重新打开时会提示文件已被打开无法修改。
                 }
             }
             catch (Exception ex)

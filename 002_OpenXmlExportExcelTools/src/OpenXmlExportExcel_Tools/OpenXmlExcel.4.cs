@@ -87,18 +87,18 @@ namespace OpenXmlExportExcel_Tools
                     worksheetDrawing = drawingsPart.WorksheetDrawing;
                 }
 
-                using (FileStream fileStream = new FileStream(sImagePath, FileMode.Open))
+                using (FileStream fileStream = new FileStream(sImagePath, FileMode.Open, FileAccess.Read))
                 {
                     imagePart.FeedData(fileStream);
                 }
 
-                // Only the first image part needs a Drawing element in the worksheet; later images
-                // reuse the same drawings part, which the worksheet already references.
-                if (drawingsPart.ImageParts.Count() == 1)
+                // The worksheet refers to its drawings part with one Drawing element, added only
+                // when it has none yet (a chart may already have added it).
+                if (CurrWorksheetPart.Worksheet.GetFirstChild<Drawing>() == null)
                 {
                     Drawing drawing = new Drawing();
                     drawing.AddNamespaceDeclaration("r", "http://schemas.openxmlformats.org/officeDocument/2006/relationships");
-                    drawing.Id = drawingsPart.GetIdOfPart(imagePart);
+                    drawing.Id = worksheetPart.GetIdOfPart(drawingsPart);
                     CurrWorksheetPart.Worksheet.Append(drawing);
                 }
 

@@ -111,18 +111,18 @@ namespace OpenXmlExportExcel_Tools
                 }
                 // The file is opened a second time below to read its pixel size and resolution, so
                 // it must still be readable at that point.
-                using (var imageStream = new FileStream(sImagePath, FileMode.Open))
+                using (var imageStream = new FileStream(sImagePath, FileMode.Open, FileAccess.Read))
                 {
                     imagePart.FeedData(imageStream);
                 }
-                // Only the first image in this drawings part adds the sheet's drawing element;
-                // later images reuse that one reference, so the sheet never holds two drawing
+                // Only a sheet without a drawing element gets one, referring to the drawings part;
+                // later images (or a chart) reuse it, so the sheet never holds two drawing
                 // elements.
-                if (worksheetDrawingPart.ImageParts.Count() == 1)
+                if (worksheetPart.Worksheet.GetFirstChild<DocumentFormat.OpenXml.Spreadsheet.Drawing>() == null)
                 {
                     DocumentFormat.OpenXml.Spreadsheet.Drawing drawing = new DocumentFormat.OpenXml.Spreadsheet.Drawing();
                     drawing.AddNamespaceDeclaration("r", "http://schemas.openxmlformats.org/officeDocument/2006/relationships");
-                    drawing.Id = (StringValue) worksheetDrawingPart.GetIdOfPart(imagePart);
+                    drawing.Id = (StringValue) worksheetPart.GetIdOfPart(worksheetDrawingPart);
                     worksheetPart.Worksheet.Append(drawing);
                 }
 

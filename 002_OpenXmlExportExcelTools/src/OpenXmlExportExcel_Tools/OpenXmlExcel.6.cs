@@ -74,21 +74,21 @@ namespace OpenXmlExportExcel_Tools
 
                 // FileMode.Open throws if the file does not exist. The file is opened again below
                 // by Bitmap to read its size.
-                using (FileStream fs = new FileStream(sImagePath, FileMode.Open))
+                using (FileStream fs = new FileStream(sImagePath, FileMode.Open, FileAccess.Read))
                 {
                     // Feed data to the Image Part
                     imagePart.FeedData(fs);
                 }
 
                 //add image reference in Drawings collection
-                if (drawingsPart.ImageParts.Count() == 1)
+                if (CurrWorksheetPart.Worksheet.GetFirstChild<Drawing>() == null)
                 {
                     Drawing drawing = new Drawing();
 
                     // The r prefix must be declared for the relationship id on the drawing element
                     // to be written.
                     drawing.AddNamespaceDeclaration("r", "http://schemas.openxmlformats.org/officeDocument/2006/relationships");
-                    drawing.Id = drawingsPart.GetIdOfPart(imagePart);
+                    drawing.Id = wsPart.GetIdOfPart(drawingsPart);
 
                     CurrWorksheetPart.Worksheet.Append(drawing);
                 }
@@ -227,7 +227,7 @@ namespace OpenXmlExportExcel_Tools
                 }
 
 
-                using (FileStream fs = new FileStream(sImagePath, FileMode.Open))
+                using (FileStream fs = new FileStream(sImagePath, FileMode.Open, FileAccess.Read))
                 {
                     // Feed data to the Image Part
                     imagePart.FeedData(fs);
@@ -236,12 +236,12 @@ namespace OpenXmlExportExcel_Tools
                 //add image reference in Drawings collection
                 int imgCountFlag = drawingsPart.ImageParts.Count();
 
-                if (imgCountFlag == 1)
+                if (CurrWorksheetPart.Worksheet.GetFirstChild<Drawing>() == null)
                 {
                     Drawing drawing = new Drawing();
 
                     drawing.AddNamespaceDeclaration("r", "http://schemas.openxmlformats.org/officeDocument/2006/relationships");
-                    drawing.Id = drawingsPart.GetIdOfPart(imagePart);
+                    drawing.Id = wsPart.GetIdOfPart(drawingsPart);
 
                     CurrWorksheetPart.Worksheet.Append(drawing);
                 }

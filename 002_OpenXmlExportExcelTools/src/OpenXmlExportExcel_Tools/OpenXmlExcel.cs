@@ -398,6 +398,8 @@ namespace OpenXmlExportExcel_Tools
                             startPos = i + 1;
                         }
                     }
+                    // A backslash before any other character is plain text.
+                    bSplitStr = false;
                 }
             }
             // Whatever follows the last marker is written with the last chosen alignment; text
@@ -675,14 +677,13 @@ namespace OpenXmlExportExcel_Tools
             foreach (int index in borderArray)
             {
                 temp1 = data.Clone() as CellFormat;
-                // Outside BeforeCreateMode, a format that does not apply borders adds nothing to
-                // the result for that border id.
+                // As in BeforeCreateMode, a format that does not apply borders is used unchanged.
                 if (temp1.ApplyBorder != null && (bool)temp1.ApplyBorder)
                 {
                     temp1.BorderId = (uint)index;
-                    int cellFormatindex = this.AddStyleIntoCurrStyleSheet<CellFormat>(temp1);
-                    newFormatIndex.Add(cellFormatindex);
                 }
+                int cellFormatindex = this.AddStyleIntoCurrStyleSheet<CellFormat>(temp1);
+                newFormatIndex.Add(cellFormatindex);
             }
             return newFormatIndex;
         }

@@ -328,7 +328,8 @@ namespace OpenXmlExportExcel_Tools
             if (cols == null) //没有此节点
             { 
                 cols = new Columns();
-                wsheetpart.Worksheet.Append(cols);
+                // The schema puts the column list before the sheet data.
+                wsheetpart.Worksheet.InsertBefore(cols, wsheetpart.Worksheet.GetFirstChild<SheetData>());
             }
             else
             {
@@ -450,7 +451,7 @@ namespace OpenXmlExportExcel_Tools
                 }
                 else
                 {
-                    result += ((szIndex.ElementAt(i) - 64) * 26);
+                    result = (result + (szIndex.ElementAt(i) - 64)) * 26;
                 }
             }
             return result;
